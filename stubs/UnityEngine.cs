@@ -107,7 +107,8 @@ public class GameObject : Object
     // Calls the method of that name on each script of the object, as Unity finds it.
     public void SendMessage(string method, object value = null)
     {
-        for (int i = 0; i < components.Count && !dead; i++) Engine.Call(components[i], method, value);
+        for (int i = 0; i < components.Count && !dead; i++)
+            if (components[i] is MonoBehaviour) Engine.Call(components[i], method, value);
     }
 
     internal GameObject Copy(Dictionary<GameObject, GameObject> map, Transform parent)
