@@ -88,7 +88,7 @@ public class GearController : MonoBehaviour
 
     private void OnCollisionStay2D(Collision2D collision)
     {
-        if (collision.gameObject.layer == glass)
+        if (((1 << collision.gameObject.layer) & glass) != 0)
         {
            Destroy(collision.gameObject);
         }
