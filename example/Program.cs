@@ -56,7 +56,7 @@ public static class Host
     {
         var colours = new[] { "Red", "Blue", "Green", "Yellow" };
         uncertain = new GameObject("uncertain");
-        uncertain.AddComponent<cREATEpIECE>().pieces = Array.ConvertAll(colours, c => Piece(c, false));
+        uncertain.AddComponent<CreatePiece>().pieces = Array.ConvertAll(colours, c => Piece(c, false));
         gears = Array.ConvertAll(colours, c => Piece(c, true));
         Engine.Lay = Lay;
         SceneManager.LoadScene("intro");
@@ -86,7 +86,7 @@ public static class Host
     static void LayFrame()
     {
         frameNeeded = false;
-        var held = Object.FindObjectsOfType<cREATEpIECE>();
+        var held = Object.FindObjectsOfType<CreatePiece>();
         for (int a = -9; a <= 9; a++)
             for (int b = -14; b <= 14; b++)
             {

@@ -53,7 +53,7 @@ public class GearController : MonoBehaviour
         cooldown = 0;
         
         GameObject Spawnedpiece = Instantiate(uncertain, gameObject.transform.position + transform.up * 9.2f, Quaternion.identity);
-        Spawnedpiece.GetComponent<cREATEpIECE>().controller = gameObject.transform.root.gameObject;
+        Spawnedpiece.GetComponent<CreatePiece>().controller = gameObject.transform.root.gameObject;
         Spawnedpiece.transform.rotation = gameObject.transform.rotation;
 
     }

@@ -26,7 +26,7 @@ public class GlassController : MonoBehaviour
             for(int i=0; i < length; i++)
             {
                 tempInstantiate = Instantiate(uncertainPiece, new Vector2(currentX, currentY), Quaternion.identity);
-                tempInstantiate.GetComponent<cREATEpIECE>().controller = this.gameObject;
+                tempInstantiate.GetComponent<CreatePiece>().controller = this.gameObject;
                 currentX += leftShift;
 
             }
@@ -40,7 +40,7 @@ public class GlassController : MonoBehaviour
             for (int i = 0; i < length; i++)
             {
                 tempInstantiate = Instantiate(uncertainPiece, new Vector2(currentX, currentY), Quaternion.identity);
-                tempInstantiate.GetComponent<cREATEpIECE>().controller = this.gameObject;
+                tempInstantiate.GetComponent<CreatePiece>().controller = this.gameObject;
                 currentX += leftShift;
 
             }
@@ -65,7 +65,7 @@ public class GlassController : MonoBehaviour
             for (int i = 0; i < length; i++)
             {
                 tempInstantiate = Instantiate(uncertainPiece, new Vector2(currentX, currentY), Quaternion.identity);
-                tempInstantiate.GetComponent<cREATEpIECE>().controller = this.gameObject;
+                tempInstantiate.GetComponent<CreatePiece>().controller = this.gameObject;
                 currentX += leftShift;
 
             }

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class cREATEpIECE : MonoBehaviour
+public class CreatePiece : MonoBehaviour
 {
     public GameObject[] pieces;
     public GameObject controller;
