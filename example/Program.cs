@@ -29,7 +29,7 @@ public static class Host
             detectors[i] = new GameObject("checker") { tag = "checker" };
             detectors[i].transform.SetParent(piece.transform);
             detectors[i].transform.localPosition = new Vector2(detectorX[i], detectorY[i]);
-            detectors[i].AddComponent<detectorScrpit>();
+            detectors[i].AddComponent<detectorScript>();
             Round(detectors[i], 1).isTrigger = true;
         }
         if (gear)

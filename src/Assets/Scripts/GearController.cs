@@ -28,12 +28,12 @@ public class GearController : MonoBehaviour
         }
         if (cooldown >= 5)
         {
-            if (ColliderDetectors[0].GetComponent<detectorScrpit>().currentlyTouching == null ||
-            (ColliderDetectors[0].GetComponent<detectorScrpit>().currentlyTouching.layer == gear)) {
+            if (ColliderDetectors[0].GetComponent<detectorScript>().currentlyTouching == null ||
+            (ColliderDetectors[0].GetComponent<detectorScript>().currentlyTouching.layer == gear)) {
                 MoveDown();
             }
 
-            else if (!spawnDetect && ColliderDetectors[1].GetComponent<detectorScrpit>().currentlyTouching == null)
+            else if (!spawnDetect && ColliderDetectors[1].GetComponent<detectorScript>().currentlyTouching == null)
             {
                 createNewUncertain();
             }

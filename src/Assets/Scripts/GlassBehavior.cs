@@ -28,14 +28,14 @@ public class GlassBehavior : MonoBehaviour
         }
         if (cooldown >= 5)
         {
-            if (ColliderDetectors[0].GetComponent<detectorScrpit>().currentlyTouching == null ||
-               (ColliderDetectors[0].GetComponent<detectorScrpit>().currentlyTouching.layer == Gear)) {
+            if (ColliderDetectors[0].GetComponent<detectorScript>().currentlyTouching == null ||
+               (ColliderDetectors[0].GetComponent<detectorScript>().currentlyTouching.layer == Gear)) {
                 MoveDown();
             }
             
-            else if (!spawnDetect && ColliderDetectors[1].GetComponent<detectorScrpit>().currentlyTouching == null || 
-                (ColliderDetectors[1].GetComponent<detectorScrpit>().currentlyTouching != null &&
-                ColliderDetectors[1].GetComponent<detectorScrpit>().currentlyTouching.layer == Gear))
+            else if (!spawnDetect && ColliderDetectors[1].GetComponent<detectorScript>().currentlyTouching == null || 
+                (ColliderDetectors[1].GetComponent<detectorScript>().currentlyTouching != null &&
+                ColliderDetectors[1].GetComponent<detectorScript>().currentlyTouching.layer == Gear))
             {
                 
                 createNewUncertain();
@@ -61,11 +61,11 @@ public class GlassBehavior : MonoBehaviour
             hasRun = true;
             for (int i = 0; i < ColliderDetectors.Length; i++)
             {
-                if (ColliderDetectors[i].GetComponent<detectorScrpit>().currentlyTouching != null)
+                if (ColliderDetectors[i].GetComponent<detectorScript>().currentlyTouching != null)
                 {
-                    if (ColliderDetectors[i].GetComponent<detectorScrpit>().currentlyTouching.tag == gameObject.tag)
+                    if (ColliderDetectors[i].GetComponent<detectorScript>().currentlyTouching.tag == gameObject.tag)
                     {
-                        ColliderDetectors[i].GetComponent<detectorScrpit>().triggerDeath();
+                        ColliderDetectors[i].GetComponent<detectorScript>().triggerDeath();
                     }
                 }
 

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class detectorScrpit : MonoBehaviour
+public class detectorScript : MonoBehaviour
 {
     public GameObject currentlyTouching;
     void OnTriggerEnter2D(Collider2D collision)
