@@ -11,7 +11,6 @@ public class GlassController : MonoBehaviour
     float currentX = -14.5f;
     float currentY = 47.8f;
     GameObject[] Gears;
-    GameObject tempInstantiate;
     public Transform origin;
     int rowCounter;
     Transform[] children;
@@ -25,8 +24,7 @@ public class GlassController : MonoBehaviour
         {
             for(int i=0; i < length; i++)
             {
-                tempInstantiate = Instantiate(uncertainPiece, new Vector2(currentX, currentY), Quaternion.identity);
-                tempInstantiate.GetComponent<CreatePiece>().controller = this.gameObject;
+                Instantiate(uncertainPiece, new Vector2(currentX, currentY), Quaternion.identity).GetComponent<CreatePiece>().controller = this.gameObject;
                 currentX += leftShift;
 
             }
@@ -39,8 +37,7 @@ public class GlassController : MonoBehaviour
         {
             for (int i = 0; i < length; i++)
             {
-                tempInstantiate = Instantiate(uncertainPiece, new Vector2(currentX, currentY), Quaternion.identity);
-                tempInstantiate.GetComponent<CreatePiece>().controller = this.gameObject;
+                Instantiate(uncertainPiece, new Vector2(currentX, currentY), Quaternion.identity).GetComponent<CreatePiece>().controller = this.gameObject;
                 currentX += leftShift;
 
             }
@@ -64,8 +61,7 @@ public class GlassController : MonoBehaviour
         {
             for (int i = 0; i < length; i++)
             {
-                tempInstantiate = Instantiate(uncertainPiece, new Vector2(currentX, currentY), Quaternion.identity);
-                tempInstantiate.GetComponent<CreatePiece>().controller = this.gameObject;
+                Instantiate(uncertainPiece, new Vector2(currentX, currentY), Quaternion.identity).GetComponent<CreatePiece>().controller = this.gameObject;
                 currentX += leftShift;
 
             }
